@@ -359,6 +359,38 @@ public class Mavis
     }
 
     /// <summary>
+    /// The header followed by the 256-entry palette, 40 + 4 * 256 = 1064 bytes when marshaled.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct BITMAPINFO
+    {
+        public BITMAPINFOHEADER bmiHeader;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+        public RGBQUAD[] bmiColors;
+
+        public void Init()
+        {
+            bmiColors = new RGBQUAD[256];
+        }
+    }
+
+    public enum IMC_RETURN_CODE
+    {
+        IMC_SUCCESS = DemoAllCSharp.Mavis.ERROR_SUCCESSFUL
+    }
+
+    /// <summary>
+    /// Driver codes, not frames per second, as the FRAME_RATE constants are.
+    /// </summary>
+    public enum IMC_FRAMERATE : long
+    {
+        IMC_FRAMERATE_INDEX_30_FPS = DemoAllCSharp.Mavis.FRAME_RATE_30,
+        IMC_FRAMERATE_INDEX_60_FPS = DemoAllCSharp.Mavis.FRAME_RATE_60,
+        IMC_FRAMERATE_INDEX_100_FPS = DemoAllCSharp.Mavis.FRAME_RATE_100,
+        IMC_FRAMERATE_INDEX_DEFAULT = DemoAllCSharp.Mavis.DEFAULT_FRAMERATE
+    }
+
+    /// <summary>
     /// The library holds only a native pointer to this delegate. Keep the managed instance
     /// referenced in a field until IMC_LiveAcquisition_Stop returns, or the garbage collector may
     /// reclaim it while frames are still being delivered.
