@@ -94,6 +94,10 @@ namespace DemoAllCSharp
 
 		public bool m_TrigActive;
 		public IntPtr fpCallback;	
+		/// <summary>
+		/// The callback handed to IMC_Live_Acquire, kept here until IMC_LiveAcquisition_Stop returns.
+		/// </summary>
+		private Callback cf;
 		
 	
 		public frmMain()
@@ -687,7 +691,7 @@ namespace DemoAllCSharp
 				i++;
 			}
 
-			Callback cf = new Callback(callback);
+			cf = new Callback(callback);
             // Paints the panel once with whatever inp1 currently holds, before the first live
             // frame arrives.
             cf(inp1);
@@ -1011,7 +1015,7 @@ namespace DemoAllCSharp
 				i++;
 			}
 			
-			Callback cf = new Callback(callback);
+			cf = new Callback(callback);
             cf(inp1);
 
 			if (Mavis.IMC_Live_Acquire(hCamera, cf)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1105,7 +1109,7 @@ namespace DemoAllCSharp
 				i++;
 			}
 			
-			Callback cf = new Callback(callback);
+			cf = new Callback(callback);
             cf(inp1);
 
 			if (Mavis.IMC_Live_Acquire(hCamera, cf)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1129,6 +1133,8 @@ namespace DemoAllCSharp
 			mi60Frames.Enabled = false;
 			mi100Frames.Enabled = false;
 			mi100FramesMirror.Enabled = false;
+			miAOI.Enabled = false;
+			miTestImage.Enabled = false;
 			miStrobeControl.Enabled = false;
 			miTrigActive.Enabled = false;
 			miTrigMode0.Enabled = false;
@@ -1198,7 +1204,7 @@ namespace DemoAllCSharp
 				i++;
 			}
 			
-			Callback cf = new Callback(callback);
+			cf = new Callback(callback);
             cf(inp1);
 
 			if (Mavis.IMC_Live_Acquire(hCamera, cf)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1217,6 +1223,8 @@ namespace DemoAllCSharp
 
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
+			miSnapshotToDisk.Enabled = false;
+			miTestImage.Enabled = false;
 			mi30Frames.Enabled = false;
 			mi60Frames.Enabled = false;
 			mi100Frames.Enabled = false;
@@ -1320,7 +1328,7 @@ namespace DemoAllCSharp
 					Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
 					i++;
 				}
-				Callback cf = new Callback(callback);
+				cf = new Callback(callback);
                 cf(inp1);
 
 				if (Mavis.IMC_Live_Acquire(hCamera, cf)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1421,7 +1429,7 @@ namespace DemoAllCSharp
 				i++;
 			}
 
-			Callback cf = new Callback(callback);
+			cf = new Callback(callback);
             cf(inp1);
 
 			if (Mavis.IMC_Live_Acquire(hCamera, cf)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
