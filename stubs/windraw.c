@@ -9,6 +9,7 @@
 #include <pthread.h>
 #include <stdint.h>
 #include <stdlib.h>
+#include <string.h>
 
 #pragma pack(push, 1)
 typedef struct {
@@ -30,29 +31,58 @@ typedef struct {
 static Display *display;
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 
-static int open_display(void)
+/* The window itself stands for its device context. */
+void *GetDC(void *hWnd)
 {
-	if (!display)
-		display = XOpenDisplay(NULL);
-	return display != NULL;
+	return hWnd;
 }
 
 /*
- * The window itself stands for its device context. Its backing store is asked for, so that what
- * is drawn stays when a menu over it closes, as it does on Windows.
+ * What was drawn into a window is shown by a child window of the drawn size and place whose
+ * background is the drawing, so that the server itself repaints it whenever it is uncovered, as
+ * a menu closes over it.
  */
-void *GetDC(void *hWnd)
-{
-	XSetWindowAttributes attributes;
+typedef struct {
+	Window parent, window;
+	Pixmap pixmap;
+	int x, y, width, height;
+} canvas;
 
-	attributes.backing_store = Always;
-	pthread_mutex_lock(&lock);
-	if (hWnd && open_display()) {
-		XChangeWindowAttributes(display, (Window)hWnd, CWBackingStore, &attributes);
-		XFlush(display);
+#define CANVASES 8
+static canvas canvases[CANVASES];
+static int next_canvas;
+
+static canvas *canvas_for(Window parent, int depth, int x, int y, int width, int height)
+{
+	canvas *c = NULL;
+	int i;
+
+	for (i = 0; i < CANVASES; i++)
+		if (canvases[i].parent == parent)
+			c = &canvases[i];
+	if (!c) {
+		c = &canvases[next_canvas];
+		next_canvas = (next_canvas + 1) % CANVASES;
+		if (c->pixmap)
+			XFreePixmap(display, c->pixmap);
+		memset(c, 0, sizeof *c);
+		c->parent = parent;
+		c->window = XCreateSimpleWindow(display, parent, x, y, width, height, 0, 0, 0);
+		XMapWindow(display, c->window);
 	}
-	pthread_mutex_unlock(&lock);
-	return hWnd;
+	if (c->width != width || c->height != height) {
+		if (c->pixmap)
+			XFreePixmap(display, c->pixmap);
+		c->pixmap = XCreatePixmap(display, parent, width, height, depth);
+		XSetWindowBackgroundPixmap(display, c->window, c->pixmap);
+	}
+	if (c->x != x || c->y != y || c->width != width || c->height != height)
+		XMoveResizeWindow(display, c->window, x, y, width, height);
+	c->x = x;
+	c->y = y;
+	c->width = width;
+	c->height = height;
+	return c;
 }
 
 /* An 8-bit colour value scaled into the bits of a TrueColor mask. */
@@ -69,7 +99,7 @@ static unsigned long channel(unsigned char value, unsigned long mask)
 /*
  * Draws dwWidth x cScanLines pixels of an 8-bit DIB, rows padded to 4 bytes (top-down when
  * biHeight is negative), at (XDest, YDest) of the window, each pixel mapped through the palette
- * that follows the header. Returns the number of lines drawn.
+ * that follows the header. Returns the number of lines drawn, 0 when it draws nothing.
  */
 int SetDIBitsToDevice(void *hdc, int XDest, int YDest, int dwWidth, int dwHeight, int XSrc, int YSrc,
 	int uStartScan, int cScanLines, const unsigned char *lpvBits, const unsigned char *lpbmi, int fuColorUse)
@@ -80,6 +110,7 @@ int SetDIBitsToDevice(void *hdc, int XDest, int YDest, int dwWidth, int dwHeight
 	unsigned long pixels[256];
 	XWindowAttributes attributes;
 	XImage *image;
+	canvas *target;
 	GC gc;
 
 	(void)dwHeight;
@@ -95,7 +126,9 @@ int SetDIBitsToDevice(void *hdc, int XDest, int YDest, int dwWidth, int dwHeight
 		return 0;
 
 	pthread_mutex_lock(&lock);
-	if (!open_display() || !XGetWindowAttributes(display, (Window)hdc, &attributes)
+	if (!display)
+		display = XOpenDisplay(NULL);
+	if (!display || !XGetWindowAttributes(display, (Window)hdc, &attributes)
 		|| attributes.visual->class != TrueColor) {
 		pthread_mutex_unlock(&lock);
 		return 0;
@@ -120,10 +153,12 @@ int SetDIBitsToDevice(void *hdc, int XDest, int YDest, int dwWidth, int dwHeight
 				XPutPixel(image, x, y, pixels[source[x]]);
 		}
 	}
-	gc = XCreateGC(display, (Window)hdc, 0, NULL);
-	XPutImage(display, (Window)hdc, gc, image, 0, 0, XDest, YDest, width, lines);
+	target = canvas_for((Window)hdc, attributes.depth, XDest, YDest, width, lines);
+	gc = XCreateGC(display, target->pixmap, 0, NULL);
+	XPutImage(display, target->pixmap, gc, image, 0, 0, 0, 0, width, lines);
 	XFreeGC(display, gc);
 	XDestroyImage(image);
+	XClearWindow(display, target->window);
 	XFlush(display);
 	pthread_mutex_unlock(&lock);
 	return lines;
