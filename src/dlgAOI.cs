@@ -152,6 +152,7 @@ namespace DemoAllCSharp
 			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOK.Location = new System.Drawing.Point(184, 16);
 			this.btnOK.Name = "btnOK";
+			this.btnOK.Size = new System.Drawing.Size(75, 25);
 			this.btnOK.TabIndex = 8;
 			this.btnOK.Text = "OK";
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
@@ -161,6 +162,7 @@ namespace DemoAllCSharp
 			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.btnCancel.Location = new System.Drawing.Point(184, 48);
 			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.Size = new System.Drawing.Size(75, 25);
 			this.btnCancel.TabIndex = 9;
 			this.btnCancel.Text = "Cancel";
 			// 

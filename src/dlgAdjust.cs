@@ -185,6 +185,7 @@ namespace DemoAllCSharp
 			// 
 			this.btnExit.Location = new System.Drawing.Point(168, 184);
 			this.btnExit.Name = "btnExit";
+			this.btnExit.Size = new System.Drawing.Size(75, 25);
 			this.btnExit.TabIndex = 9;
 			this.btnExit.Text = "Exit";
 			this.btnExit.Click += new System.EventHandler(this.btnExit_Click);

@@ -106,6 +106,7 @@ namespace DemoAllCSharp
 			// 
 			this.btnApply.Location = new System.Drawing.Point(192, 48);
 			this.btnApply.Name = "btnApply";
+			this.btnApply.Size = new System.Drawing.Size(75, 25);
 			this.btnApply.TabIndex = 2;
 			this.btnApply.Text = "Apply";
 			this.btnApply.Click += new System.EventHandler(this.btnApply_Click);
@@ -114,6 +115,7 @@ namespace DemoAllCSharp
 			// 
 			this.btnExit.Location = new System.Drawing.Point(192, 80);
 			this.btnExit.Name = "btnExit";
+			this.btnExit.Size = new System.Drawing.Size(75, 25);
 			this.btnExit.TabIndex = 3;
 			this.btnExit.Text = "Exit";
 			this.btnExit.Click += new System.EventHandler(this.btnExit_Click);

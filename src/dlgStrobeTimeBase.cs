@@ -113,6 +113,7 @@ namespace DemoAllCSharp
 			// 
 			this.btnApply.Location = new System.Drawing.Point(256, 16);
 			this.btnApply.Name = "btnApply";
+			this.btnApply.Size = new System.Drawing.Size(75, 25);
 			this.btnApply.TabIndex = 4;
 			this.btnApply.Text = "Apply";
 			this.btnApply.Click += new System.EventHandler(this.btnApply_Click);
@@ -121,6 +122,7 @@ namespace DemoAllCSharp
 			// 
 			this.btnExit.Location = new System.Drawing.Point(256, 48);
 			this.btnExit.Name = "btnExit";
+			this.btnExit.Size = new System.Drawing.Size(75, 25);
 			this.btnExit.TabIndex = 5;
 			this.btnExit.Text = "Exit";
 			this.btnExit.Click += new System.EventHandler(this.btnExit_Click);

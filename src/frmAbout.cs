@@ -64,6 +64,7 @@ namespace DemoAllCSharp
 			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOK.Location = new System.Drawing.Point(104, 64);
 			this.btnOK.Name = "btnOK";
+			this.btnOK.Size = new System.Drawing.Size(75, 25);
 			this.btnOK.TabIndex = 1;
 			this.btnOK.Text = "OK";
 			// 
