@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -295,12 +296,14 @@ public class JobTests : IDisposable
 		Ui.Answer(() => Ui.Click(form, "miPIO"), d =>
 		{
 			Assert.True(Ui.Get<RadioButton>(d, "rbP0Userset").Checked);
-			Assert.True(Ui.Get<PictureBox>(d, "picIN0ON").Visible);
-			Assert.False(Ui.Get<PictureBox>(d, "picIN0OFF").Visible);
-			Assert.NotNull(Ui.Get<PictureBox>(d, "picIN0ON").Image);
+			var on = Ui.Get<PictureBox>(d, "picIN0ON");
+			var off = Ui.Get<PictureBox>(d, "picIN0OFF");
+			Assert.True(on.Visible && !off.Visible);
+			var onColour = Ui.Shot(on).GetPixel(5, 5);
 			Ui.Get<RadioButton>(d, "rbDOP0OFF").PerformClick();
-			Ui.Wait(200);
-			Assert.True(Ui.Get<PictureBox>(d, "picIN0OFF").Visible);
+			Assert.NotEqual(onColour, Ui.Shot(off).GetPixel(5, 5));
+			Assert.True(off.Visible && !on.Visible);
+			Assert.Equal(((Bitmap)off.Image).GetPixel(5, 5), Ui.Shot(off, 0).GetPixel(5, 5));
 			Ui.Get<Button>(d, "btnExit").PerformClick();
 		});
 	}

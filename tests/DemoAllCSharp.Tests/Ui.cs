@@ -97,16 +97,20 @@ internal static class Ui
 		}
 	}
 
-	/// <summary>What the panel shows on the screen after a wait, at most 640x480.</summary>
-	public static Bitmap Panel(int waitMilliseconds = 300)
+	/// <summary>What the control shows on the screen after a wait, at most 640x480.</summary>
+	public static Bitmap Shot(Control control, int waitMilliseconds = 300)
 	{
 		Wait(waitMilliseconds);
-		var panel = frmMain.panel1;
-		var size = new Size(Math.Min(640, panel.Width), Math.Min(480, panel.Height));
+		var size = new Size(Math.Min(640, control.Width), Math.Min(480, control.Height));
 		var shot = new Bitmap(size.Width, size.Height);
 		using (var g = Graphics.FromImage(shot))
-			g.CopyFromScreen(panel.PointToScreen(Point.Empty), Point.Empty, size);
+			g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, size);
 		return shot;
+	}
+
+	public static Bitmap Panel(int waitMilliseconds = 300)
+	{
+		return Shot(frmMain.panel1, waitMilliseconds);
 	}
 
 	/// <summary>The grey level at (x, y), or -1 where the panel shows no grey pixel.</summary>
