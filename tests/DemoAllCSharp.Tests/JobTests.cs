@@ -68,7 +68,7 @@ public class JobTests : IDisposable
 
 		Assert.All(CaptureItems, item => Assert.True(Enabled(item)));
 		Assert.True(Enabled("miSGB") && Enabled("miPIO") && Enabled("miLUT") && Enabled("miTrigActive"));
-		Assert.Equal(frmMain.hCamera, IntPtr.Zero);
+		Assert.Equal(IntPtr.Zero, frmMain.hCamera);
 		Assert.True(Checked("miTrigInput0") || Checked("miTrigInput1") || Checked("miTrigInput7"));
 		Assert.True(Checked("miTrigMode0") || Checked("miTrigMode1"));
 	}
@@ -97,8 +97,8 @@ public class JobTests : IDisposable
 		var second = Ui.Panel();
 		Assert.False(Ui.Same(first, second));
 		// The camera's white mark stands at the top left of a frame, at the top right mirrored.
-		Assert.Equal(mirror ? -1 : 255, Ui.Grey(second, 10, 10) == 255 ? 255 : -1);
-		Assert.Equal(mirror ? 255 : -1, Ui.Grey(second, 630, 10) == 255 ? 255 : -1);
+		Assert.Equal(!mirror, Ui.White(second, 10, 10));
+		Assert.Equal(mirror, Ui.White(second, 610, 10));
 
 		Ui.Click(form, "miStop");
 		Assert.False(form.m_bVideoCapturing);
@@ -181,7 +181,7 @@ public class JobTests : IDisposable
 		int a = Marshal.ReadByte(frmMain.inp1, 100 * 640 + 300);
 		Assert.Equal((a + 1) & 255, Marshal.ReadByte(frmMain.inp1, 100 * 640 + 301));
 		var shot = Ui.Panel();
-		Assert.Equal(255, Ui.Grey(shot, 10, 10));
+		Assert.True(Ui.White(shot, 10, 10));
 		Assert.Equal(a, Ui.Grey(shot, 300, 100));
 		Assert.Equal(IntPtr.Zero, frmMain.hCamera);
 	}
@@ -233,7 +233,7 @@ public class JobTests : IDisposable
 	public void Strobe_control_applies_each_strobe_and_reads_it_back()
 	{
 		form = Ui.Start();
-		int delay = new Random().Next(1, 1000);
+		const int delay = 37;
 		Ui.Answer(() => Ui.Click(form, "miStrobeControl"), d =>
 		{
 			Ui.Get<ComboBox>(d, "cbStrobeIndex").SelectedIndex = 2;

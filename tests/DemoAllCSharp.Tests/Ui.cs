@@ -120,6 +120,16 @@ internal static class Ui
 		return c.R == c.G && c.G == c.B ? c.R : -1;
 	}
 
+	/// <summary>Whether the 20x20 square at (x, y) is all white, as the camera's mark is.</summary>
+	public static bool White(Bitmap shot, int x, int y)
+	{
+		for (int dy = 0; dy < 20; dy += 5)
+			for (int dx = 0; dx < 20; dx += 5)
+				if (Grey(shot, x + dx, y + dy) != 255)
+					return false;
+		return true;
+	}
+
 	public static bool Same(Bitmap a, Bitmap b)
 	{
 		for (int y = 0; y < a.Height; y += 7)
