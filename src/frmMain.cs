@@ -492,6 +492,7 @@ namespace DemoAllCSharp
 			// 
 			// frmMain
 			// 
+			this.AutoScale = false;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 15);
 			this.ClientSize = new System.Drawing.Size(640, 480);
 			this.Controls.Add(panel1);

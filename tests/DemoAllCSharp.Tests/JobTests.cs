@@ -41,6 +41,7 @@ public class JobTests : IDisposable
 		form = Ui.Start(chooseCamera: false);
 
 		Assert.Equal(7, form.Menu.MenuItems.Count);
+		Assert.Equal(new Size(640, 480), frmMain.panel1.Size);
 		Assert.All(CaptureItems, item => Assert.False(Enabled(item)));
 		Assert.Equal(40, Marshal.ReadInt32(frmMain.test_g_pbmi, 0));
 		Assert.Equal(8, Marshal.ReadInt16(frmMain.test_g_pbmi, 14));
