@@ -22,6 +22,7 @@
 #define ERROR_SUCCESSFUL 0
 #define ERROR_NO_CAMERA -1
 #define ERROR_INVALID_IDX -2
+#define ERROR_CAMERA_CREATE -5
 #define ERROR_INVALID_FRAMERATE -7
 #define ERROR_SIZE_AOISET -11
 #define ERROR_POSITION_AOISET -12
@@ -226,7 +227,7 @@ short IMC_Camera_Init(int32_t camera_idx, void **pHandle)
 		return ERROR_INVALID_IDX;
 	hd = calloc(1, sizeof *hd);
 	if (!hd)
-		return ERROR_INVALID_CAMERA;
+		return ERROR_CAMERA_CREATE;
 	pthread_mutex_lock(&lock);
 	if (!cameras_ready)
 		set_up_cameras();
