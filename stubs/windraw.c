@@ -145,9 +145,9 @@ int SetDIBitsToDevice(void *hdc, int XDest, int YDest, int dwWidth, int dwHeight
 		int row = header->biHeight < 0 ? YSrc + y : height - 1 - YSrc - y;
 		const unsigned char *source = lpvBits + (size_t)row * stride + XSrc;
 		if (image->bits_per_pixel == 32 && image->byte_order == LSBFirst) {
-			uint32_t *target = (uint32_t *)(image->data + (size_t)y * image->bytes_per_line);
+			uint32_t *pixel_row = (uint32_t *)(image->data + (size_t)y * image->bytes_per_line);
 			for (x = 0; x < width; x++)
-				target[x] = pixels[source[x]];
+				pixel_row[x] = pixels[source[x]];
 		} else {
 			for (x = 0; x < width; x++)
 				XPutPixel(image, x, y, pixels[source[x]]);
