@@ -57,7 +57,7 @@ namespace DemoAllCSharp
 			this.label1.Name = "label1";
 			this.label1.Size = new System.Drawing.Size(264, 40);
 			this.label1.TabIndex = 0;
-			this.label1.Text = "MAVIS - Demo All Sample";
+			this.label1.Text = "Demo All Sample";
 			// 
 			// btnOK
 			// 
