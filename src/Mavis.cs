@@ -123,7 +123,7 @@ public class Mavis
     IntPtr lpbmi, int fuColorUse);
 
     [DllImport("KERNEL32.DLL", EntryPoint = "RtlZeroMemory")]
-    public static extern bool ZeroMemory(ref char[] Destination, int Length);
+    public static extern bool ZeroMemory([In, Out] char[] Destination, int Length);
 
     /// <summary>
     /// A DC obtained here should be released once drawing is done.
