@@ -937,7 +937,7 @@ namespace DemoAllCSharp
 
 		/// <summary>
 		/// Reads input ports 0 and 1 one at a time. If the first read fails, the second port is not
-		/// read on this tick.
+		/// read on this tick; polling pauses while the failure's message is open.
 		/// </summary>
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
@@ -947,7 +947,9 @@ namespace DemoAllCSharp
 				0,
 				out bInput) != 0)
 			{
+				timer1.Enabled = false;
 				MessageBox.Show(this, "IMC_InputPort_ReadAll Failed!!!", "Error", MessageBoxButtons.OK);
+				timer1.Enabled = true;
                 return;
 			}
 			if(bInput)
@@ -966,7 +968,9 @@ namespace DemoAllCSharp
 				1,
 				out bInput) != 0)
 			{
+				timer1.Enabled = false;
 				MessageBox.Show(this, "IMC_InputPort_ReadAll Failed!!!", "Error", MessageBoxButtons.OK);
+				timer1.Enabled = true;
                 return;
 			}
 			if(bInput)
