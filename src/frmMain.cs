@@ -1255,15 +1255,12 @@ namespace DemoAllCSharp
 		}
 
 		/// <summary>
-		/// Stop is enabled and AOI disabled before the dialog opens, even if it is cancelled. On OK
-		/// the area is sent with IMC_AOI_Configure instead of a frame rate.
+		/// On OK the area is sent with IMC_AOI_Configure instead of a frame rate. Stop is enabled
+		/// and AOI disabled only once live acquisition runs, as with the frame-rate items.
 		/// </summary>
 		private void miAOI_Click(object sender, System.EventArgs e)
 		{
 			IMC_AOI_RECT_AREA	aoi = new IMC_AOI_RECT_AREA();
-
-			miStop.Enabled = true;
-			miAOI.Enabled = false;
 
 			dlgAOI frm = new dlgAOI();
 			if (frm.ShowDialog() == DialogResult.OK)
@@ -1346,6 +1343,7 @@ namespace DemoAllCSharp
 
 				m_bVideoCapturing = true;
 
+				miStop.Enabled = true;
 				miSnapshot.Enabled = false;
 				miSnapshotToDisk.Enabled = false;
 				mi30Frames.Enabled = false;
@@ -1354,6 +1352,12 @@ namespace DemoAllCSharp
 				miAOI.Enabled = false;
 				miTestImage.Enabled = false;
 				mi100FramesMirror.Enabled = false;
+				miTrigActive.Enabled = false;
+				miTrigMode0.Enabled = false;
+				miTrigMode1.Enabled = false;
+				miTrigInput0.Enabled = false;
+				miTrigInput1.Enabled = false;
+				miTrigInput7.Enabled = false;
 			}
 		}
 		

@@ -141,6 +141,8 @@ public class JobTests : IDisposable
 		var blank = Ui.Panel();
 		Ui.Answer(() => Ui.Click(form, "miAOI"), d => SetArea(d, 100, 50, 320, 240));
 		Assert.True(form.m_bVideoCapturing);
+		// Active would close the camera that the live area runs on.
+		Assert.False(Enabled("miTrigActive"));
 		var first = Ui.Panel();
 		var second = Ui.Panel();
 		Assert.Equal(-1, Ui.Grey(second, 90, 60));
