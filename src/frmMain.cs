@@ -1516,6 +1516,7 @@ namespace DemoAllCSharp
 					Mavis.IMC_ImageAcquisition_Stop(hCamera);
 					Mavis.IMC_Camera_Close(hCamera);
 					hCamera = IntPtr.Zero;
+					return;
 				}	
 
 				Mavis.IMC_Camera_Close(hCamera);
