@@ -1628,8 +1628,7 @@ namespace DemoAllCSharp
 
 		/// <summary>
 		/// Toggles the trigger on the device from the current menu checks, then closes the camera.
-		/// Only the menu check changes here; m_TrigActive, which miStop_Click tests, is set in
-		/// GetTrigInfo.
+		/// The menu check and m_TrigActive, which miStop_Click tests, follow the device.
 		/// </summary>
 		private void miTrigActive_Click(object sender, System.EventArgs e)
 		{
@@ -1659,6 +1658,7 @@ namespace DemoAllCSharp
 				int iSrc = miTrigInput1.Checked ? 1 : (miTrigInput7.Checked ? 7 : 0);
 				Mavis.IMC_Trigger_Enable(hCamera, iSrc, iMode);
 			}
+			m_TrigActive = miTrigActive.Checked;
 
 			Mavis.IMC_Camera_Close(hCamera);
 			hCamera = IntPtr.Zero;
