@@ -714,6 +714,7 @@ namespace DemoAllCSharp
 			// camera are disabled; miStop_Click enables them again.
 			m_bVideoCapturing = true;
 
+			menuItem3.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshotToDisk.Enabled = false;
 			miSnapshot.Enabled = false;
@@ -958,6 +959,7 @@ namespace DemoAllCSharp
 			miLUT.Enabled = true;
 			miStrobeTimeBase.Enabled = true;
 			miStop.Enabled = false;
+			menuItem3.Enabled = true;
 		}
 
 		private void mi60Frames_Click(object sender, System.EventArgs e)
@@ -1033,6 +1035,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
+			menuItem3.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1127,6 +1130,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
+			menuItem3.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1222,6 +1226,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
+			menuItem3.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1343,6 +1348,7 @@ namespace DemoAllCSharp
 
 				m_bVideoCapturing = true;
 
+				menuItem3.Enabled = false;
 				miStop.Enabled = true;
 				miSnapshot.Enabled = false;
 				miSnapshotToDisk.Enabled = false;
@@ -1451,6 +1457,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
+			menuItem3.Enabled = false;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
 			mi30Frames.Enabled = false;

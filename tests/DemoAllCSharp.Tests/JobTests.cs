@@ -87,6 +87,8 @@ public class JobTests : IDisposable
 		Assert.True(form.m_bVideoCapturing);
 		Assert.True(Enabled("miStop"));
 		Assert.All(CaptureItems, item => Assert.False(Enabled(item)));
+		// Select Camera Index, whose items would close the camera that runs live.
+		Assert.False(Enabled("menuItem3"));
 		// The frames keep coming after a collection: the callback must outlive the handler.
 		for (int i = 0; i < 10; i++)
 		{
