@@ -322,7 +322,7 @@ namespace DemoAllCSharp
 			this.miTestImage.Enabled = false;
 			this.miTestImage.Index = 5;
 			this.miTestImage.Text = "Enable Test Image";
-			this.miTestImage.Click += new System.EventHandler(this.menuItem19_Click);
+			this.miTestImage.Click += new System.EventHandler(this.miTestImage_Click);
 			// 
 			// miAOI
 			// 
@@ -357,7 +357,7 @@ namespace DemoAllCSharp
 			this.miSnapshot.Enabled = false;
 			this.miSnapshot.Index = 0;
 			this.miSnapshot.Text = "Snapshot";
-			this.miSnapshot.Click += new System.EventHandler(this.menuItem23_Click);
+			this.miSnapshot.Click += new System.EventHandler(this.miSnapshot_Click);
 			// 
 			// miSnapshotToDisk
 			// 
@@ -454,7 +454,7 @@ namespace DemoAllCSharp
 			this.miPIO.Enabled = false;
 			this.miPIO.Index = 0;
 			this.miPIO.Text = "Digital Input / Output";
-			this.miPIO.Click += new System.EventHandler(this.menuItem25_Click);
+			this.miPIO.Click += new System.EventHandler(this.miPIO_Click);
 			// 
 			// miLUT
 			// 
@@ -739,7 +739,7 @@ namespace DemoAllCSharp
 		/// Takes one frame: open, default frame rate, start, acquire, copy into inp1, stop, close,
 		/// then draw inp1 on the panel at 640x480.
 		/// </summary>
-		private void menuItem23_Click(object sender, System.EventArgs e)
+		private void miSnapshot_Click(object sender, System.EventArgs e)
 		{
 			if (hCamera == IntPtr.Zero)
 				if (Mavis.IMC_Camera_Init(m_SelectedCameraIndex, ref hCamera)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1247,7 +1247,7 @@ namespace DemoAllCSharp
 			miStrobeTimeBase.Enabled = false;
 		}
 
-		private void menuItem25_Click(object sender, System.EventArgs e)
+		private void miPIO_Click(object sender, System.EventArgs e)
 		{
 			dlgPIO frm = new dlgPIO();
 			frm.ShowDialog();	
@@ -1371,7 +1371,7 @@ namespace DemoAllCSharp
 		/// Turns on the camera's test image at the default frame rate and shows it live, like the
 		/// frame-rate items.
 		/// </summary>
-		private void menuItem19_Click(object sender, System.EventArgs e)
+		private void miTestImage_Click(object sender, System.EventArgs e)
 		{
 			if (hCamera == IntPtr.Zero)
 				if (Mavis.IMC_Camera_Init(m_SelectedCameraIndex, ref hCamera)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
