@@ -10,7 +10,7 @@ namespace DemoAllCSharp
 	{
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem miSelectCamera;
 		private System.Windows.Forms.MenuItem menuItem9;
 		private System.Windows.Forms.MenuItem menuItem10;
 		private System.Windows.Forms.MenuItem menuItem11;
@@ -141,7 +141,7 @@ namespace DemoAllCSharp
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.miCameraScan = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.miSelectCamera = new System.Windows.Forms.MenuItem();
 			this.miCamera0 = new System.Windows.Forms.MenuItem();
 			this.miCamera1 = new System.Windows.Forms.MenuItem();
 			this.miCamera2 = new System.Windows.Forms.MenuItem();
@@ -198,7 +198,7 @@ namespace DemoAllCSharp
 			this.menuItem1.Index = 0;
 			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.miCameraScan,
-																					  this.menuItem3});
+																					  this.miSelectCamera});
 			this.menuItem1.Text = "&Camera";
 			// 
 			// miCameraScan
@@ -207,15 +207,15 @@ namespace DemoAllCSharp
 			this.miCameraScan.Text = "Camera Scan";
 			this.miCameraScan.Click += new System.EventHandler(this.miCameraScan_Click);
 			// 
-			// menuItem3
+			// miSelectCamera
 			// 
-			this.menuItem3.Index = 1;
-			this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.miSelectCamera.Index = 1;
+			this.miSelectCamera.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.miCamera0,
 																					  this.miCamera1,
 																					  this.miCamera2,
 																					  this.miCamera3});
-			this.menuItem3.Text = "Select Camera Index";
+			this.miSelectCamera.Text = "Select Camera Index";
 			// 
 			// miCamera0
 			// 
@@ -714,7 +714,7 @@ namespace DemoAllCSharp
 			// camera are disabled; miStop_Click enables them again.
 			m_bVideoCapturing = true;
 
-			menuItem3.Enabled = false;
+			miSelectCamera.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshotToDisk.Enabled = false;
 			miSnapshot.Enabled = false;
@@ -959,7 +959,7 @@ namespace DemoAllCSharp
 			miLUT.Enabled = true;
 			miStrobeTimeBase.Enabled = true;
 			miStop.Enabled = false;
-			menuItem3.Enabled = true;
+			miSelectCamera.Enabled = true;
 		}
 
 		private void mi60Frames_Click(object sender, System.EventArgs e)
@@ -1035,7 +1035,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
-			menuItem3.Enabled = false;
+			miSelectCamera.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1130,7 +1130,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
-			menuItem3.Enabled = false;
+			miSelectCamera.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1226,7 +1226,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
-			menuItem3.Enabled = false;
+			miSelectCamera.Enabled = false;
 			miStop.Enabled = true;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
@@ -1348,7 +1348,7 @@ namespace DemoAllCSharp
 
 				m_bVideoCapturing = true;
 
-				menuItem3.Enabled = false;
+				miSelectCamera.Enabled = false;
 				miStop.Enabled = true;
 				miSnapshot.Enabled = false;
 				miSnapshotToDisk.Enabled = false;
@@ -1457,7 +1457,7 @@ namespace DemoAllCSharp
 
 			m_bVideoCapturing = true;
 
-			menuItem3.Enabled = false;
+			miSelectCamera.Enabled = false;
 			miSnapshot.Enabled = false;
 			miSnapshotToDisk.Enabled = false;
 			mi30Frames.Enabled = false;

@@ -88,7 +88,7 @@ public class JobTests : IDisposable
 		Assert.True(Enabled("miStop"));
 		Assert.All(CaptureItems, item => Assert.False(Enabled(item)));
 		// Select Camera Index, whose items would close the camera that runs live.
-		Assert.False(Enabled("menuItem3"));
+		Assert.False(Enabled("miSelectCamera"));
 		// The frames keep coming after a collection: the callback must outlive the handler.
 		for (int i = 0; i < 10; i++)
 		{
