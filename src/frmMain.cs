@@ -80,12 +80,12 @@ namespace DemoAllCSharp
 		public static int g_ImageLeft = 0;
 		public static int g_ImageTop = 0;
 		/// <summary>
-		/// Managed copy of the header and palette; test_g_pbmi holds the unmanaged copy that is
+		/// Managed copy of the header and palette; g_pbmiUnmanaged holds the unmanaged copy that is
 		/// actually passed to SetDIBitsToDevice.
 		/// </summary>
 		public static BITMAPINFO g_pbmi = new BITMAPINFO();
 		public bool m_bTestImage = false;
-		public static IntPtr test_g_pbmi;
+		public static IntPtr g_pbmiUnmanaged;
 		/// <summary>
 		/// One 8-bit frame of 640 * 480 = 307200 bytes, shared by the snapshot and as the first
 		/// image drawn when live capture starts.
@@ -112,7 +112,7 @@ namespace DemoAllCSharp
 		{
 			 // The last argument, DIB_RGB_COLORS (0), makes the palette entries literal RGB values
 			 // rather than indices into a logical palette.
-			 Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, pFrame, test_g_pbmi, 0);
+			 Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, pFrame, g_pbmiUnmanaged, 0);
 		}
 
 	
@@ -675,7 +675,7 @@ namespace DemoAllCSharp
 
 			// The header is copied into the unmanaged block before the palette loop, because
 			// StructureToPtr writes over the same bytes the loop fills.
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 			int i = 0;
 			// 1024 bytes is 256 entries of 4 bytes, one entry for every 8-bit pixel value.
@@ -685,10 +685,10 @@ namespace DemoAllCSharp
 				// byte 40, which this loop takes as the header's size. Each 4-byte entry is blue,
 				// green, red, reserved, so entry k becomes gray level k; offset 400 is entry 100,
 				// written as 100, 100, 100, 0.
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 
@@ -827,20 +827,20 @@ namespace DemoAllCSharp
 			g_ImageLeft = 0;
 			g_ImageTop = 0;
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 			int i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 
 			g_hDrawDC = Mavis.GetDC(panel1.Handle);
-			Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, inp1, test_g_pbmi, 0);
+			Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, inp1, g_pbmiUnmanaged, 0);
 		}
 
 		/// <summary>
@@ -883,17 +883,17 @@ namespace DemoAllCSharp
 			// Allocated once for the life of the form; every later StructureToPtr call and the
 			// palette loops write into this same block, so frmMain_Load must run before any
 			// capture handler.
-			test_g_pbmi = Marshal.AllocHGlobal(len);
+			g_pbmiUnmanaged = Marshal.AllocHGlobal(len);
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 			i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 		}
@@ -1006,15 +1006,15 @@ namespace DemoAllCSharp
 			g_ImageLeft = 0;
 			g_ImageTop = 0;
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 			int i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 			
@@ -1101,15 +1101,15 @@ namespace DemoAllCSharp
 			g_ImageLeft = 0;
 			g_ImageTop = 0;
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 			
 			int i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 			
@@ -1197,15 +1197,15 @@ namespace DemoAllCSharp
 			g_ImageLeft = 0;
 			g_ImageTop = 0;
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 			
 			int i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 			
@@ -1320,15 +1320,15 @@ namespace DemoAllCSharp
 				g_pbmi.bmiHeader.biWidth = g_ImageWidth;
 				g_pbmi.bmiHeader.biHeight = -g_ImageHeight;
 
-				Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+				Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 				int i = 0;
 				for (int offset = 0; offset < 1024; offset += 4)
 				{
-					Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-					Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-					Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-					Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 					i++;
 				}
 				cf = new Callback(callback);
@@ -1428,15 +1428,15 @@ namespace DemoAllCSharp
 			g_ImageLeft = 0;
 			g_ImageTop = 0;
 
-			Marshal.StructureToPtr(g_pbmi, test_g_pbmi, false);
+			Marshal.StructureToPtr(g_pbmi, g_pbmiUnmanaged, false);
 
 			int i = 0;
 			for (int offset = 0; offset < 1024; offset += 4)
 			{
-				Marshal.WriteByte(test_g_pbmi, 40+offset, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+1, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+2, (byte)i);
-				Marshal.WriteByte(test_g_pbmi, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
 				i++;
 			}
 

@@ -43,10 +43,10 @@ public class JobTests : IDisposable
 		Assert.Equal(7, form.Menu.MenuItems.Count);
 		Assert.Equal(new Size(640, 480), frmMain.panel1.Size);
 		Assert.All(CaptureItems, item => Assert.False(Enabled(item)));
-		Assert.Equal(40, Marshal.ReadInt32(frmMain.test_g_pbmi, 0));
-		Assert.Equal(8, Marshal.ReadInt16(frmMain.test_g_pbmi, 14));
+		Assert.Equal(40, Marshal.ReadInt32(frmMain.g_pbmiUnmanaged, 0));
+		Assert.Equal(8, Marshal.ReadInt16(frmMain.g_pbmiUnmanaged, 14));
 		for (int k = 0; k < 256; k++)
-			Assert.Equal(k * 0x010101, Marshal.ReadInt32(frmMain.test_g_pbmi, 40 + 4 * k));
+			Assert.Equal(k * 0x010101, Marshal.ReadInt32(frmMain.g_pbmiUnmanaged, 40 + 4 * k));
 	}
 
 	[Fact]
