@@ -688,7 +688,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 
@@ -778,9 +778,9 @@ namespace DemoAllCSharp
 
 				return;
 			}
-			// IMC_Image_Acquire fills tepm; the image drawn below is the one copied into inp1.
-			IntPtr tepm = new IntPtr();
-			if (Mavis.IMC_Image_Acquire(hCamera, ref tepm)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
+			// IMC_Image_Acquire fills pImage; the image drawn below is the one copied into inp1.
+			IntPtr pImage = new IntPtr();
+			if (Mavis.IMC_Image_Acquire(hCamera, ref pImage)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
 			{
 				MessageBox.Show(this, "IMC_Image_Acquire() failed",
 					"Error", 
@@ -835,7 +835,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 
@@ -893,7 +893,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 		}
@@ -1014,7 +1014,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 			
@@ -1109,7 +1109,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 			
@@ -1205,7 +1205,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 			
@@ -1328,7 +1328,7 @@ namespace DemoAllCSharp
 					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+					Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 					i++;
 				}
 				cf = new Callback(callback);
@@ -1436,7 +1436,7 @@ namespace DemoAllCSharp
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+1, (byte)i);
 				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+2, (byte)i);
-				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, (byte)0);
+				Marshal.WriteByte(g_pbmiUnmanaged, 40+offset+3, 0);
 				i++;
 			}
 
@@ -1491,7 +1491,6 @@ namespace DemoAllCSharp
 			if (saveFileDialog1.ShowDialog() == DialogResult.OK)
 			{
 				String s = saveFileDialog1.FileNames[0];
-				int size = s.Length;
 
 				if (hCamera == IntPtr.Zero)
 					if (Mavis.IMC_Camera_Init(m_SelectedCameraIndex, ref hCamera)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
@@ -1514,7 +1513,7 @@ namespace DemoAllCSharp
 					return;
 				}
 
-				if (Mavis.IMC_AcquisitionFrame_Save(hCamera, s.ToString())!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
+				if (Mavis.IMC_AcquisitionFrame_Save(hCamera, s)!=(int)IMC_RETURN_CODE.IMC_SUCCESS) 
 				{
 					MessageBox.Show(this, "Problem Saving Acquired Image !!!",
 						"Error", 
