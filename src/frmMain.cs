@@ -72,7 +72,7 @@ namespace DemoAllCSharp
 		public static IntPtr hCamera;
 		public bool[]  bAvailableCamera = new bool[MAX_CAMERAS];	// devices present on the system
 		public bool m_bVideoCapturing;
-		public char[] m_Pixels = new char[640*480];
+		public char[] m_Pixels = new char[FRAME_PIXEL];
 		static public System.Windows.Forms.Panel panel1;
 		public static IntPtr g_hDrawDC = IntPtr.Zero;
 		public static int g_ImageWidth = 0;
@@ -90,7 +90,7 @@ namespace DemoAllCSharp
 		/// One 8-bit frame of 640 * 480 = 307200 bytes, shared by the snapshot and as the first
 		/// image drawn when live capture starts.
 		/// </summary>
-		public static IntPtr inp1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * 640*480);
+		public static IntPtr inp1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * FRAME_PIXEL);
 
 		public bool m_TrigActive;
 		public IntPtr fpCallback;	
@@ -112,7 +112,7 @@ namespace DemoAllCSharp
 		{
 			 // The last argument, DIB_RGB_COLORS (0), makes the palette entries literal RGB values
 			 // rather than indices into a logical palette.
-			 Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, pFrame, g_pbmiUnmanaged, 0);
+			 Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, pFrame, g_pbmiUnmanaged, DIB_RGB_COLORS);
 		}
 
 	
@@ -573,16 +573,16 @@ namespace DemoAllCSharp
 			miTrigActive.Checked = bIsEnabled;
 			m_TrigActive = bIsEnabled;
 
-			if (iInput == 0)
+			if (iInput == Mavis.EXT_TRIGGER_INPUT0)
 				miTrigInput0.Checked = true;
-			else if (iInput == 1)
+			else if (iInput == Mavis.EXT_TRIGGER_INPUT1)
 				miTrigInput1.Checked = true;
-			else if (iInput == 7)
+			else if (iInput == Mavis.EXT_TRIGGER_SOFTWARE)
 				miTrigInput7.Checked = true;
 
-			if (iMode == 0)
+			if (iMode == Mavis.EXT_TRIGGER_MODE0)
 				miTrigMode0.Checked = true;
-			else if (iMode == 1)
+			else if (iMode == Mavis.EXT_TRIGGER_MODE1)
 				miTrigMode1.Checked = true;
 			
 			// Closing here leaves hCamera at zero, so each later handler opens the camera itself.
@@ -840,7 +840,7 @@ namespace DemoAllCSharp
 			}
 
 			g_hDrawDC = Mavis.GetDC(panel1.Handle);
-			Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, inp1, g_pbmiUnmanaged, 0);
+			Mavis.SetDIBitsToDevice(g_hDrawDC, g_ImageLeft, g_ImageTop, g_ImageWidth, g_ImageHeight, 0, 0, 0, g_ImageHeight, inp1, g_pbmiUnmanaged, DIB_RGB_COLORS);
 		}
 
 		/// <summary>
@@ -1660,8 +1660,8 @@ namespace DemoAllCSharp
 				// Mode 0 is programming mode and anything else is level mode; the source is 1, 7
 				// for the software input, or 0 by default. Level mode with Software Input gives
 				// IMC_Trigger_Enable(hCamera, 7, 1).
-				int iMode = miTrigMode0.Checked ? 0 : 1;
-				int iSrc = miTrigInput1.Checked ? 1 : (miTrigInput7.Checked ? 7 : 0);
+				int iMode = miTrigMode0.Checked ? Mavis.EXT_TRIGGER_MODE0 : Mavis.EXT_TRIGGER_MODE1;
+				int iSrc = miTrigInput1.Checked ? Mavis.EXT_TRIGGER_INPUT1 : (miTrigInput7.Checked ? Mavis.EXT_TRIGGER_SOFTWARE : Mavis.EXT_TRIGGER_INPUT0);
 				Mavis.IMC_Trigger_Enable(hCamera, iSrc, iMode);
 			}
 			m_TrigActive = miTrigActive.Checked;
