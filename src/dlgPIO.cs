@@ -816,8 +816,8 @@ namespace DemoAllCSharp
 			{
 				if(Mavis.IMC_OutputPort_Configure(
                     m_hCamera,
-					(int)(0),
-					(int)(intOutput_Port_N_Setting)) != 0)
+					Mavis.OUTPUT_PORT_0,
+					intOutput_Port_N_Setting) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Configure - OUTPUT_PORT_0 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -851,8 +851,8 @@ namespace DemoAllCSharp
 			{
 				if(Mavis.IMC_OutputPort_Configure(
                     m_hCamera,
-					(int)(1),
-					(int)(intOutput_Port_N_Setting)) != 0)
+					Mavis.OUTPUT_PORT_1,
+					intOutput_Port_N_Setting) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Configure - OUTPUT_PORT_1 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -868,12 +868,12 @@ namespace DemoAllCSharp
 				intOutput_Port_N_Setting = 1;
 				Output_Port_UserSet[2]   = false;
 			}	
-			else if(rbP2Userset.Checked == true)
+			else if(rbP2Userset.Checked)
 			{
 				intOutput_Port_N_Setting = 3;
 				Output_Port_UserSet[2]   = true;
 			}
-			else if(rbP2Strobe.Checked == true)
+			else if(rbP2Strobe.Checked)
 			{
 				intOutput_Port_N_Setting = 4;
 				Output_Port_UserSet[2]   = false;
@@ -886,8 +886,8 @@ namespace DemoAllCSharp
 			{
 				if(Mavis.IMC_OutputPort_Configure(
                     m_hCamera,
-					(int)(2),
-					(int)(intOutput_Port_N_Setting)) != 0)
+					Mavis.OUTPUT_PORT_2,
+					intOutput_Port_N_Setting) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Configure - OUTPUT_PORT_2 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -921,8 +921,8 @@ namespace DemoAllCSharp
 			{
 				if(Mavis.IMC_OutputPort_Configure(
                     m_hCamera,
-					(int)(3),
-					(int)(intOutput_Port_N_Setting)) != 0)
+					Mavis.OUTPUT_PORT_3,
+					intOutput_Port_N_Setting) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Configure - OUTPUT_PORT_3 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -944,7 +944,7 @@ namespace DemoAllCSharp
 			bool  bInput;
 			if(Mavis.IMC_InputPort_Read(
                 m_hCamera,
-				0,
+				Mavis.INPUT_PORT_0,
 				out bInput) != 0)
 			{
 				timer1.Enabled = false;
@@ -965,7 +965,7 @@ namespace DemoAllCSharp
 
 			if(Mavis.IMC_InputPort_Read(
                 m_hCamera,
-				1,
+				Mavis.INPUT_PORT_1,
 				out bInput) != 0)
 			{
 				timer1.Enabled = false;
@@ -994,8 +994,8 @@ namespace DemoAllCSharp
 				bOutput = true;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(0),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_0,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_0 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1009,8 +1009,8 @@ namespace DemoAllCSharp
 				bOutput = false;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(0),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_0,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_0 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1024,8 +1024,8 @@ namespace DemoAllCSharp
 				bOutput = true;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(1),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_1,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_1 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1039,8 +1039,8 @@ namespace DemoAllCSharp
 				bOutput = true;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(2),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_2,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_2 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1054,8 +1054,8 @@ namespace DemoAllCSharp
 				bOutput = true;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(3),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_3,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_3 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1069,8 +1069,8 @@ namespace DemoAllCSharp
 				bOutput = false;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(1),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_1,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_1 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1084,8 +1084,8 @@ namespace DemoAllCSharp
 				bOutput = false;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(2),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_2,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_2 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
@@ -1099,8 +1099,8 @@ namespace DemoAllCSharp
 				bOutput = false;
 				if(Mavis.IMC_OutputPort_Write(
                     m_hCamera,
-					(int)(3),
-					(bool)(bOutput)) != 0)
+					Mavis.OUTPUT_PORT_3,
+					bOutput) != 0)
 				{
 					MessageBox.Show(this, "IMC_OutputPort_Write - OUTPUT_PORT_3 Failed!!!", "Error", MessageBoxButtons.OK);
 				}
