@@ -116,17 +116,17 @@ namespace DemoAllCSharp
 			// change that port.
 			switch(Output_Port_N_Setting)
 			{
-				case 0 : 
+				case Mavis.INTEGRATE_ENABLED_SIGNAL : 
 					rbP0Int.Checked = true;
 					break;
-				case 1 : 
+				case Mavis.TRIGGER_READY_SIGNAL : 
 					rbP0Trig.Checked = true;
 					break;
-				case 3 : 
+				case Mavis.USER_SET_SIGNAL : 
 					rbP0Userset.Checked = true;
                     Output_Port_UserSet[0] = true;
 					break;
-				case 4 : 
+				case Mavis.STROBE_SIGNAL : 
 					rbP0Strobe.Checked = true;
 					break;
 				default :
@@ -143,17 +143,17 @@ namespace DemoAllCSharp
             Output_Port_N_Setting = bytes[1];
 			switch(Output_Port_N_Setting)
 			{
-				case 0 : 
+				case Mavis.INTEGRATE_ENABLED_SIGNAL : 
 					rbP1Int.Checked = true;
 					break;
-				case 1 : 
+				case Mavis.TRIGGER_READY_SIGNAL : 
 					rbP1Trig.Checked = true;
 					break;
-				case 3 : 
+				case Mavis.USER_SET_SIGNAL : 
 					rbP1Userset.Checked = true;
                     Output_Port_UserSet[1] = true;
 					break;
-				case 4 : 
+				case Mavis.STROBE_SIGNAL : 
 					rbP1Strobe.Checked = true;
 					break;
 				default :
@@ -168,17 +168,17 @@ namespace DemoAllCSharp
             Output_Port_N_Setting = bytes[2];
 			switch(Output_Port_N_Setting)
 			{
-				case 0 : 
+				case Mavis.INTEGRATE_ENABLED_SIGNAL : 
 					rbP2Int.Checked = true;
 					break;
-				case 1 : 
+				case Mavis.TRIGGER_READY_SIGNAL : 
 					rbP2Trig.Checked = true;
 					break;
-				case 3 : 
+				case Mavis.USER_SET_SIGNAL : 
 					rbP2Userset.Checked = true;
                     Output_Port_UserSet[2] = true;
 					break;
-				case 4 : 
+				case Mavis.STROBE_SIGNAL : 
 					rbP2Strobe.Checked = true;
 					break;
 				default :
@@ -193,17 +193,17 @@ namespace DemoAllCSharp
             Output_Port_N_Setting = bytes[3];
 			switch(Output_Port_N_Setting)
 			{
-				case 0 : 
+				case Mavis.INTEGRATE_ENABLED_SIGNAL : 
 					rbP3Int.Checked = true;
 					break;
-				case 1 : 
+				case Mavis.TRIGGER_READY_SIGNAL : 
 					rbP3Trig.Checked = true;
 					break;
-				case 3 : 
+				case Mavis.USER_SET_SIGNAL : 
 					rbP3Userset.Checked = true;
                     Output_Port_UserSet[3] = true;
 					break;
-				case 4 : 
+				case Mavis.STROBE_SIGNAL : 
 					rbP3Strobe.Checked = true;
 					break;
 				default :
@@ -785,22 +785,22 @@ namespace DemoAllCSharp
 			int  intOutput_Port_N_Setting;
 			if(rbP0Int.Checked)
 			{
-				intOutput_Port_N_Setting = 0;
+				intOutput_Port_N_Setting = Mavis.INTEGRATE_ENABLED_SIGNAL;
 				Output_Port_UserSet[0]   = false;
 			}
 			else if(rbP0Trig.Checked)
 			{
-				intOutput_Port_N_Setting = 1;
+				intOutput_Port_N_Setting = Mavis.TRIGGER_READY_SIGNAL;
 				Output_Port_UserSet[0]   = false;
 			}
 			else if(rbP0Userset.Checked)
 			{
-				intOutput_Port_N_Setting = 3;
+				intOutput_Port_N_Setting = Mavis.USER_SET_SIGNAL;
 				Output_Port_UserSet[0]   = true;
 			}
 			else if(rbP0Strobe.Checked)
 			{
-				intOutput_Port_N_Setting = 4;
+				intOutput_Port_N_Setting = Mavis.STROBE_SIGNAL;
 				Output_Port_UserSet[0]   = false;
 			}
 			else
@@ -825,22 +825,22 @@ namespace DemoAllCSharp
 
 			if(rbP1Int.Checked)
 			{
-				intOutput_Port_N_Setting = 0;
+				intOutput_Port_N_Setting = Mavis.INTEGRATE_ENABLED_SIGNAL;
 				Output_Port_UserSet[1]   = false;
 			}
 			else if(rbP1Trig.Checked)
 			{
-				intOutput_Port_N_Setting = 1;
+				intOutput_Port_N_Setting = Mavis.TRIGGER_READY_SIGNAL;
 				Output_Port_UserSet[1]   = false;
 			}
 			else if(rbP1Userset.Checked)
 			{
-				intOutput_Port_N_Setting = 3;
+				intOutput_Port_N_Setting = Mavis.USER_SET_SIGNAL;
 				Output_Port_UserSet[1]   = true;
 			}
 			else if(rbP1Strobe.Checked)
 			{
-				intOutput_Port_N_Setting = 4;
+				intOutput_Port_N_Setting = Mavis.STROBE_SIGNAL;
 				Output_Port_UserSet[1]   = false;
 			}
 			else
@@ -860,22 +860,22 @@ namespace DemoAllCSharp
 
 			if(rbP2Int.Checked)
 			{
-				intOutput_Port_N_Setting = 0;
+				intOutput_Port_N_Setting = Mavis.INTEGRATE_ENABLED_SIGNAL;
 				Output_Port_UserSet[2]   = false;
 			}
 			else if(rbP2Trig.Checked)
 			{
-				intOutput_Port_N_Setting = 1;
+				intOutput_Port_N_Setting = Mavis.TRIGGER_READY_SIGNAL;
 				Output_Port_UserSet[2]   = false;
 			}	
 			else if(rbP2Userset.Checked)
 			{
-				intOutput_Port_N_Setting = 3;
+				intOutput_Port_N_Setting = Mavis.USER_SET_SIGNAL;
 				Output_Port_UserSet[2]   = true;
 			}
 			else if(rbP2Strobe.Checked)
 			{
-				intOutput_Port_N_Setting = 4;
+				intOutput_Port_N_Setting = Mavis.STROBE_SIGNAL;
 				Output_Port_UserSet[2]   = false;
 			}
 			else
@@ -895,22 +895,22 @@ namespace DemoAllCSharp
 
 			if(rbP3Int.Checked)
 			{
-				intOutput_Port_N_Setting = 0;
+				intOutput_Port_N_Setting = Mavis.INTEGRATE_ENABLED_SIGNAL;
 				Output_Port_UserSet[3]   = false;
 			}
 			else if(rbP3Trig.Checked)
 			{
-				intOutput_Port_N_Setting = 1;
+				intOutput_Port_N_Setting = Mavis.TRIGGER_READY_SIGNAL;
 				Output_Port_UserSet[3]   = false;
 			}
 			else if(rbP3Userset.Checked)
 			{
-				intOutput_Port_N_Setting = 3;
+				intOutput_Port_N_Setting = Mavis.USER_SET_SIGNAL;
 				Output_Port_UserSet[3]   = true;
 			}
 			else if(rbP3Strobe.Checked)
 			{
-				intOutput_Port_N_Setting = 4;
+				intOutput_Port_N_Setting = Mavis.STROBE_SIGNAL;
 				Output_Port_UserSet[3]   = false;
 			}
 			else
