@@ -82,14 +82,11 @@ namespace DemoAllCSharp
 			//////////////////////////////////////////////////////
 			if(m_hCamera == IntPtr.Zero)
             {
-                int returnv;
                 // The camera to open is the one selected in frmMain, and its handle is written
                 // into m_hCamera.
-                returnv = Mavis.IMC_Camera_Init(frmMain.m_SelectedCameraIndex, ref m_hCamera);
-
                 // Any failure ends the constructor early, so the remaining controls keep their
                 // designer defaults and the polling timer is never started.
-                if (returnv != 0)
+                if (Mavis.IMC_Camera_Init(frmMain.m_SelectedCameraIndex, ref m_hCamera) != 0)
                 {
                     MessageBox.Show(this, "IMC_Camera_Init Failed!!!", "Error", MessageBoxButtons.OK);
                     return;
