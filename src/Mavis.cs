@@ -263,12 +263,8 @@ public class Mavis
     #region Group: Look-up-Table (LUT)
 
 
-    /// <summary>
-    /// The parameter name suggests a trigger source, but the argument is the area-of-interest
-    /// rectangle.
-    /// </summary>
     [DllImport("IMCAMERA.DLL")]
-    public static extern short IMC_AOI_Configure(IntPtr Camera_Handle, ref IMC_AOI_RECT_AREA p_ExtTrigSrc);
+    public static extern short IMC_AOI_Configure(IntPtr Camera_Handle, ref IMC_AOI_RECT_AREA pAOIRect);
 
     /// <summary>
     /// The file name is marshaled as an ANSI string by default.
@@ -436,7 +432,7 @@ public class Mavis
         /// </summary>
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 255)]
         public string DeviceName;
-        public sbyte bReverved;
+        public sbyte bReserved;
         public Int64 m_UniqueID;
         public IntPtr pCamera;
     } ;
