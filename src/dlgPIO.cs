@@ -47,10 +47,10 @@ namespace DemoAllCSharp
 		private System.Windows.Forms.GroupBox gbDOP2;
 		private System.Windows.Forms.GroupBox gbDOP1;
 		private System.Windows.Forms.GroupBox gbDOP0;
-		private System.Windows.Forms.GroupBox rbPIOP3;
-		private System.Windows.Forms.GroupBox rbPIOP2;
-		private System.Windows.Forms.GroupBox rbPIOP1;
-		private System.Windows.Forms.GroupBox rbPIOP0;
+		private System.Windows.Forms.GroupBox gbPIOP3;
+		private System.Windows.Forms.GroupBox gbPIOP2;
+		private System.Windows.Forms.GroupBox gbPIOP1;
+		private System.Windows.Forms.GroupBox gbPIOP0;
 		private System.Windows.Forms.RadioButton rbP0Strobe;
 		private System.Windows.Forms.RadioButton rbP1Strobe;
 		private System.Windows.Forms.RadioButton rbP2Strobe;
@@ -130,7 +130,7 @@ namespace DemoAllCSharp
 					rbP0Int.Checked     = false;
 					rbP0Trig.Checked    = false;
 					rbP0Userset.Checked = false;
-					rbPIOP0.Enabled     = false;
+					gbPIOP0.Enabled     = false;
 					break;
 			}
 			// The on/off group for a port is enabled only when that port is in User set mode (code
@@ -157,7 +157,7 @@ namespace DemoAllCSharp
 					rbP1Int.Checked     = false;
 					rbP1Trig.Checked    = false;
 					rbP1Userset.Checked = false;
-					rbPIOP1.Enabled     = false;
+					gbPIOP1.Enabled     = false;
 					break;
 			}
 			gbDOP1.Enabled = Output_Port_UserSet[1];
@@ -182,7 +182,7 @@ namespace DemoAllCSharp
 					rbP2Int.Checked     = false;
 					rbP2Trig.Checked    = false;
 					rbP2Userset.Checked = false;
-					rbPIOP2.Enabled     = false;
+					gbPIOP2.Enabled     = false;
 					break;
 			}
 			gbDOP2.Enabled = Output_Port_UserSet[2];
@@ -207,7 +207,7 @@ namespace DemoAllCSharp
 					rbP3Int.Checked     = false;
 					rbP3Trig.Checked    = false;
 					rbP3Userset.Checked = false;
-					rbPIOP3.Enabled     = false;
+					gbPIOP3.Enabled     = false;
 					break;
 			}
 			gbDOP3.Enabled = Output_Port_UserSet[3];
@@ -280,19 +280,19 @@ namespace DemoAllCSharp
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(dlgPIO));
 			this.groupBox3 = new System.Windows.Forms.GroupBox();
 			this.btnApply = new System.Windows.Forms.Button();
-			this.rbPIOP3 = new System.Windows.Forms.GroupBox();
+			this.gbPIOP3 = new System.Windows.Forms.GroupBox();
 			this.rbP3Userset = new System.Windows.Forms.RadioButton();
 			this.rbP3Trig = new System.Windows.Forms.RadioButton();
 			this.rbP3Int = new System.Windows.Forms.RadioButton();
-			this.rbPIOP2 = new System.Windows.Forms.GroupBox();
+			this.gbPIOP2 = new System.Windows.Forms.GroupBox();
 			this.rbP2Userset = new System.Windows.Forms.RadioButton();
 			this.rbP2Trig = new System.Windows.Forms.RadioButton();
 			this.rbP2Int = new System.Windows.Forms.RadioButton();
-			this.rbPIOP1 = new System.Windows.Forms.GroupBox();
+			this.gbPIOP1 = new System.Windows.Forms.GroupBox();
 			this.rbP1Userset = new System.Windows.Forms.RadioButton();
 			this.rbP1Trig = new System.Windows.Forms.RadioButton();
 			this.rbP1Int = new System.Windows.Forms.RadioButton();
-			this.rbPIOP0 = new System.Windows.Forms.GroupBox();
+			this.gbPIOP0 = new System.Windows.Forms.GroupBox();
 			this.rbP0Userset = new System.Windows.Forms.RadioButton();
 			this.rbP0Trig = new System.Windows.Forms.RadioButton();
 			this.rbP0Int = new System.Windows.Forms.RadioButton();
@@ -323,10 +323,10 @@ namespace DemoAllCSharp
 			this.rbP2Strobe = new System.Windows.Forms.RadioButton();
 			this.rbP3Strobe = new System.Windows.Forms.RadioButton();
 			this.groupBox3.SuspendLayout();
-			this.rbPIOP3.SuspendLayout();
-			this.rbPIOP2.SuspendLayout();
-			this.rbPIOP1.SuspendLayout();
-			this.rbPIOP0.SuspendLayout();
+			this.gbPIOP3.SuspendLayout();
+			this.gbPIOP2.SuspendLayout();
+			this.gbPIOP1.SuspendLayout();
+			this.gbPIOP0.SuspendLayout();
 			this.groupBox6.SuspendLayout();
 			this.groupBox7.SuspendLayout();
 			this.gbDOP3.SuspendLayout();
@@ -338,10 +338,10 @@ namespace DemoAllCSharp
 			// groupBox3
 			// 
 			this.groupBox3.Controls.Add(this.btnApply);
-			this.groupBox3.Controls.Add(this.rbPIOP3);
-			this.groupBox3.Controls.Add(this.rbPIOP2);
-			this.groupBox3.Controls.Add(this.rbPIOP1);
-			this.groupBox3.Controls.Add(this.rbPIOP0);
+			this.groupBox3.Controls.Add(this.gbPIOP3);
+			this.groupBox3.Controls.Add(this.gbPIOP2);
+			this.groupBox3.Controls.Add(this.gbPIOP1);
+			this.groupBox3.Controls.Add(this.gbPIOP0);
 			this.groupBox3.Location = new System.Drawing.Point(24, 16);
 			this.groupBox3.Name = "groupBox3";
 			this.groupBox3.Size = new System.Drawing.Size(448, 232);
@@ -357,18 +357,18 @@ namespace DemoAllCSharp
 			this.btnApply.Text = "Apply";
 			this.btnApply.Click += new System.EventHandler(this.btnApply_Click);
 			// 
-			// rbPIOP3
+			// gbPIOP3
 			// 
-			this.rbPIOP3.Controls.Add(this.rbP3Strobe);
-			this.rbPIOP3.Controls.Add(this.rbP3Userset);
-			this.rbPIOP3.Controls.Add(this.rbP3Trig);
-			this.rbPIOP3.Controls.Add(this.rbP3Int);
-			this.rbPIOP3.Location = new System.Drawing.Point(16, 168);
-			this.rbPIOP3.Name = "rbPIOP3";
-			this.rbPIOP3.Size = new System.Drawing.Size(304, 48);
-			this.rbPIOP3.TabIndex = 14;
-			this.rbPIOP3.TabStop = false;
-			this.rbPIOP3.Text = "Output Port 3:";
+			this.gbPIOP3.Controls.Add(this.rbP3Strobe);
+			this.gbPIOP3.Controls.Add(this.rbP3Userset);
+			this.gbPIOP3.Controls.Add(this.rbP3Trig);
+			this.gbPIOP3.Controls.Add(this.rbP3Int);
+			this.gbPIOP3.Location = new System.Drawing.Point(16, 168);
+			this.gbPIOP3.Name = "gbPIOP3";
+			this.gbPIOP3.Size = new System.Drawing.Size(304, 48);
+			this.gbPIOP3.TabIndex = 14;
+			this.gbPIOP3.TabStop = false;
+			this.gbPIOP3.Text = "Output Port 3:";
 			// 
 			// rbP3Userset
 			// 
@@ -394,18 +394,18 @@ namespace DemoAllCSharp
 			this.rbP3Int.TabIndex = 0;
 			this.rbP3Int.Text = "IntEn";
 			// 
-			// rbPIOP2
+			// gbPIOP2
 			// 
-			this.rbPIOP2.Controls.Add(this.rbP2Strobe);
-			this.rbPIOP2.Controls.Add(this.rbP2Userset);
-			this.rbPIOP2.Controls.Add(this.rbP2Trig);
-			this.rbPIOP2.Controls.Add(this.rbP2Int);
-			this.rbPIOP2.Location = new System.Drawing.Point(16, 120);
-			this.rbPIOP2.Name = "rbPIOP2";
-			this.rbPIOP2.Size = new System.Drawing.Size(304, 48);
-			this.rbPIOP2.TabIndex = 13;
-			this.rbPIOP2.TabStop = false;
-			this.rbPIOP2.Text = "Output Port 2:";
+			this.gbPIOP2.Controls.Add(this.rbP2Strobe);
+			this.gbPIOP2.Controls.Add(this.rbP2Userset);
+			this.gbPIOP2.Controls.Add(this.rbP2Trig);
+			this.gbPIOP2.Controls.Add(this.rbP2Int);
+			this.gbPIOP2.Location = new System.Drawing.Point(16, 120);
+			this.gbPIOP2.Name = "gbPIOP2";
+			this.gbPIOP2.Size = new System.Drawing.Size(304, 48);
+			this.gbPIOP2.TabIndex = 13;
+			this.gbPIOP2.TabStop = false;
+			this.gbPIOP2.Text = "Output Port 2:";
 			// 
 			// rbP2Userset
 			// 
@@ -430,18 +430,18 @@ namespace DemoAllCSharp
 			this.rbP2Int.TabIndex = 10;
 			this.rbP2Int.Text = "IntEn";
 			// 
-			// rbPIOP1
+			// gbPIOP1
 			// 
-			this.rbPIOP1.Controls.Add(this.rbP1Strobe);
-			this.rbPIOP1.Controls.Add(this.rbP1Userset);
-			this.rbPIOP1.Controls.Add(this.rbP1Trig);
-			this.rbPIOP1.Controls.Add(this.rbP1Int);
-			this.rbPIOP1.Location = new System.Drawing.Point(16, 72);
-			this.rbPIOP1.Name = "rbPIOP1";
-			this.rbPIOP1.Size = new System.Drawing.Size(304, 48);
-			this.rbPIOP1.TabIndex = 12;
-			this.rbPIOP1.TabStop = false;
-			this.rbPIOP1.Text = "Output Port 1:";
+			this.gbPIOP1.Controls.Add(this.rbP1Strobe);
+			this.gbPIOP1.Controls.Add(this.rbP1Userset);
+			this.gbPIOP1.Controls.Add(this.rbP1Trig);
+			this.gbPIOP1.Controls.Add(this.rbP1Int);
+			this.gbPIOP1.Location = new System.Drawing.Point(16, 72);
+			this.gbPIOP1.Name = "gbPIOP1";
+			this.gbPIOP1.Size = new System.Drawing.Size(304, 48);
+			this.gbPIOP1.TabIndex = 12;
+			this.gbPIOP1.TabStop = false;
+			this.gbPIOP1.Text = "Output Port 1:";
 			// 
 			// rbP1Userset
 			// 
@@ -467,18 +467,18 @@ namespace DemoAllCSharp
 			this.rbP1Int.TabIndex = 7;
 			this.rbP1Int.Text = "IntEn";
 			// 
-			// rbPIOP0
+			// gbPIOP0
 			// 
-			this.rbPIOP0.Controls.Add(this.rbP0Strobe);
-			this.rbPIOP0.Controls.Add(this.rbP0Userset);
-			this.rbPIOP0.Controls.Add(this.rbP0Trig);
-			this.rbPIOP0.Controls.Add(this.rbP0Int);
-			this.rbPIOP0.Location = new System.Drawing.Point(16, 24);
-			this.rbPIOP0.Name = "rbPIOP0";
-			this.rbPIOP0.Size = new System.Drawing.Size(304, 48);
-			this.rbPIOP0.TabIndex = 11;
-			this.rbPIOP0.TabStop = false;
-			this.rbPIOP0.Text = "Output Port 0:";
+			this.gbPIOP0.Controls.Add(this.rbP0Strobe);
+			this.gbPIOP0.Controls.Add(this.rbP0Userset);
+			this.gbPIOP0.Controls.Add(this.rbP0Trig);
+			this.gbPIOP0.Controls.Add(this.rbP0Int);
+			this.gbPIOP0.Location = new System.Drawing.Point(16, 24);
+			this.gbPIOP0.Name = "gbPIOP0";
+			this.gbPIOP0.Size = new System.Drawing.Size(304, 48);
+			this.gbPIOP0.TabIndex = 11;
+			this.gbPIOP0.TabStop = false;
+			this.gbPIOP0.Text = "Output Port 0:";
 			// 
 			// rbP0Userset
 			// 
@@ -759,10 +759,10 @@ namespace DemoAllCSharp
 			this.Name = "dlgPIO";
 			this.Text = "dlgPIO";
 			this.groupBox3.ResumeLayout(false);
-			this.rbPIOP3.ResumeLayout(false);
-			this.rbPIOP2.ResumeLayout(false);
-			this.rbPIOP1.ResumeLayout(false);
-			this.rbPIOP0.ResumeLayout(false);
+			this.gbPIOP3.ResumeLayout(false);
+			this.gbPIOP2.ResumeLayout(false);
+			this.gbPIOP1.ResumeLayout(false);
+			this.gbPIOP0.ResumeLayout(false);
 			this.groupBox6.ResumeLayout(false);
 			this.groupBox7.ResumeLayout(false);
 			this.gbDOP3.ResumeLayout(false);
